@@ -1192,6 +1192,11 @@ namespace Aspen.ixreRio.Message
             System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             // Malformed JSON makes JavaScriptSerializer throw ArgumentException.
             Dictionary<String,Object> jsonObject = serializer.Deserialize<Dictionary<String,Object>>(json);
+            object channelID, connectionID, userID;
+            jsonObject.TryGetValue("ChannelID", out channelID);
+            jsonObject.TryGetValue("ConnectionID", out connectionID);
+            jsonObject.TryGetValue("UserID", out userID);
+            result = createWebsocketMessage(channelID as string, connectionID as string, json, userID as string);
 
             return result;
         }
