@@ -1026,10 +1026,9 @@ namespace Aspen.ixreRio.Message
 
             if (null != aspenMessageNode)
             {
-                // The path starts with "//", so it counts Metadata elements anywhere in the
-                // document, not just direct children. This count sets the size of the extension
-                // array.
-                XmlNodeList metadataNodes = aspenMessageNode.SelectNodes("//*[local-name()='Metadata']");
+                // Counts only the direct Metadata children. This count sets the size of the
+                // extension array.
+                XmlNodeList metadataNodes = aspenMessageNode.SelectNodes("*[local-name()='Metadata']");
 
                 returnMessage = new AspenMessageExtension();
 
@@ -1044,26 +1043,25 @@ namespace Aspen.ixreRio.Message
                
                 foreach (XmlNode node in aspenMessageNode.ChildNodes)
                 {                    
-                    // Matches any child name ending in "Metadata", with or without a prefix.
-                    if (node.Name.EndsWith("Metadata"))
+                    // Matches a child named Metadata, with or without a prefix.
+                    if (node.LocalName == "Metadata")
                     {
                         Metadata metadata = new Metadata();
                         
-                        // Each "//" query here searches the whole document from its root, not just
-                        // this node. The first matching element in the document supplies each
-                        // value. A missing element makes SelectSingleNode return null, and reading
-                        // InnerText then throws NullReferenceException.
-                        metadata.MessageType = node.SelectSingleNode("//*[local-name()='MessageType']").InnerText;
+                        // Each query searches only the children of this Metadata node. A missing
+                        // element makes SelectSingleNode return null, and reading InnerText then
+                        // throws NullReferenceException.
+                        metadata.MessageType = node.SelectSingleNode("*[local-name()='MessageType']").InnerText;
 
                         // DateTime.Parse uses the current culture. A text that cannot be parsed
                         // throws FormatException.
-                        metadata.messageTime = DateTime.Parse(node.SelectSingleNode("//*[local-name()='messageTime']").InnerText);                        
+                        metadata.messageTime = DateTime.Parse(node.SelectSingleNode("*[local-name()='messageTime']").InnerText);                        
 
-                        metadata.messageID = (node.SelectSingleNode("//*[local-name()='messageID']").InnerText);
+                        metadata.messageID = (node.SelectSingleNode("*[local-name()='messageID']").InnerText);
 
-                        metadata.source = node.SelectSingleNode("//*[local-name()='source']").InnerText;
+                        metadata.source = node.SelectSingleNode("*[local-name()='source']").InnerText;
 
-                        metadata.resourceID = (node.SelectSingleNode("//*[local-name()='resourceID']").InnerText);
+                        metadata.resourceID = (node.SelectSingleNode("*[local-name()='resourceID']").InnerText);
                        
                         returnMessage.Metadata = metadata;
 
@@ -1216,7 +1214,7 @@ namespace Aspen.ixreRio.Message
             message.Term = term;
             message.Field = field;
             message.Results = users;
-            message.Metadata = createMetadata(MessageType.MAIL_USER.ToString(), null);
+            message.Metadata = createMetadata(MessageType.QUERY_USER_RESULT.ToString(), null);
             return message;
         }
 

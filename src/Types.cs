@@ -286,7 +286,7 @@ namespace Aspen.ixreRio.Message
         VALIDATE_USER_RESULT,
         APPLICATION_REGISTRATION,
         QUERY_USER,
-        MAIL_USER,
+        QUERY_USER_RESULT,
         MAIL_MESSAGE,
         SEARCH_QUERY_REQUEST,
         GET_USER_PROFILE_BY_ACCOUNT
