@@ -148,34 +148,34 @@ namespace Aspen.ixreRio.Message
         }
         public AspenMessage createComponentStatusMessage(HealthCode statusCode, string statusMessage, string resourceType, ResourceAllocationStatus adapterStatus, string boundTo, string clientReplyExchange, string clientReplyRoute, string componentVersion, string resourceVersion, int hours, int minutes, int seconds)
         {
-            ComponentStatusMessage session = new ComponentStatusMessage();
-            session.Metadata = createMetadata(MessageType.COMPONENT_STATUS.ToString(),boundTo);
+            ComponentStatusMessage msg = new ComponentStatusMessage();
+            msg.Metadata = createMetadata(MessageType.COMPONENT_STATUS.ToString(),boundTo);
             Heartbeat heartbeat = new Heartbeat();
             heartbeat.hours = hours;
             heartbeat.minutes = minutes;
             heartbeat.seconds = seconds;
-            session.Heartbeat = heartbeat;
-            session.HealthCode = statusCode;
-            session.statusMessage = statusMessage;
-            session.ResourceType = resourceType;
-            session.ResourceAllocationStatus = adapterStatus;
-            session.boundTo = boundTo;
-            session.clientReplyExchange = clientReplyExchange;
-            session.clientReplyRoute = clientReplyRoute;
-            session.componentVersion = componentVersion;
-            session.resourceVersion = resourceVersion;
-            return session;
+            msg.Heartbeat = heartbeat;
+            msg.HealthCode = statusCode;
+            msg.statusMessage = statusMessage;
+            msg.ResourceType = resourceType;
+            msg.ResourceAllocationStatus = adapterStatus;
+            msg.boundTo = boundTo;
+            msg.clientReplyExchange = clientReplyExchange;
+            msg.clientReplyRoute = clientReplyRoute;
+            msg.componentVersion = componentVersion;
+            msg.resourceVersion = resourceVersion;
+            return msg;
         }
         public AspenMessage createHeartbeatMessage(string boundTo, int hours, int minutes, int seconds)
         {
-            HeartbeatMessage session = new HeartbeatMessage();
-            session.Metadata = createMetadata(MessageType.HEARTBEAT.ToString(), boundTo);
+            HeartbeatMessage msg = new HeartbeatMessage();
+            msg.Metadata = createMetadata(MessageType.HEARTBEAT.ToString(), boundTo);
             Heartbeat heartbeat = new Heartbeat();
             heartbeat.hours = hours;
             heartbeat.minutes = minutes;
             heartbeat.seconds = seconds;
-            session.Heartbeat = heartbeat;
-            return session;
+            msg.Heartbeat = heartbeat;
+            return msg;
         }
         /// <summary>
         /// Same null handling as createResourceLog: a null list becomes an empty array.
