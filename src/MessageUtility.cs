@@ -594,8 +594,7 @@ namespace Aspen.ixreRio.Message
         public job createJob(string jobXML)
         {
             StringReader r = new StringReader(jobXML);
-            job returnJob = (job)jobSerializer.Deserialize(r);
-            return returnJob;
+            return (job)jobSerializer.Deserialize(r);
         }
         public job createJob(string jobname, string id, string classname, task[] tasks, scheduleType st, periodType pt, string periodInterval, string startTime, string cronExpression)
         {
@@ -981,8 +980,7 @@ namespace Aspen.ixreRio.Message
         /// </summary>
         public AspenMessage decode(byte[] message)
         {
-            string input2 = Encoding.UTF8.GetString(message);
-            return decode(input2);   
+            return decode(Encoding.UTF8.GetString(message));
         }
 
         /// <summary>
@@ -1094,8 +1092,7 @@ namespace Aspen.ixreRio.Message
         {
             StringWriter myWriter = new StringWriter();
             encodingSerializer.Serialize(myWriter, message);
-            string result = myWriter.GetStringBuilder().ToString();
-            return result;
+            return myWriter.GetStringBuilder().ToString();
         }
 
         /// <summary>
@@ -1103,9 +1100,7 @@ namespace Aspen.ixreRio.Message
         /// </summary>
         public byte[] encodeBytes(AspenMessage message)
         {
-            string result = encode(message);
-            byte[] bytes = Encoding.UTF8.GetBytes(result);
-            return bytes;
+            return Encoding.UTF8.GetBytes(encode(message));
         }       
 
         /// <summary>
@@ -1186,7 +1181,6 @@ namespace Aspen.ixreRio.Message
         /// <returns></returns>
         public AspenMessage jsonToMessage(string json)
         {
-            AspenMessage result = null;
             System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             // Malformed JSON makes JavaScriptSerializer throw ArgumentException.
             Dictionary<String,Object> jsonObject = serializer.Deserialize<Dictionary<String,Object>>(json);
@@ -1194,9 +1188,7 @@ namespace Aspen.ixreRio.Message
             jsonObject.TryGetValue("ChannelID", out channelID);
             jsonObject.TryGetValue("ConnectionID", out connectionID);
             jsonObject.TryGetValue("UserID", out userID);
-            result = createWebsocketMessage(channelID as string, connectionID as string, json, userID as string);
-
-            return result;
+            return createWebsocketMessage(channelID as string, connectionID as string, json, userID as string);
         }
 
         public AspenMessage createQueryUserMessage(string term, string field)
