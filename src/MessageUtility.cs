@@ -112,7 +112,7 @@ namespace Aspen.ixreRio.Message
             {
                 resourceLog.logEntry = new string[0];
             }
-            return (resourceLog);
+            return resourceLog;
         }
         public ResourceStatusReport createResourceStatusReport(ResourceAllocationStatus adapterStatus, HealthCode statusCode, string resourceType, string statusMessage)
         {
@@ -123,7 +123,7 @@ namespace Aspen.ixreRio.Message
             resourceStatus.ResourceType = resourceType;
             resourceStatus.statusMessage = statusMessage;
 
-            return (resourceStatus);
+            return resourceStatus;
         }
         public AspenMessage createClientStatusMessage(HealthCode statusCode, string boundTo, string clientReplyExchange, string clientReplyRoute, int hours, int minutes, int seconds)
         {
@@ -198,14 +198,14 @@ namespace Aspen.ixreRio.Message
         {
             InstanceStatusReport instanceReport = new InstanceStatusReport();
             instanceReport.reportType = StatusReportType.INSTANCE;
-            instanceReport.ResourceAllocationStatus = (adapterState);
-            instanceReport.InstanceStatus = (instanceStatus);
+            instanceReport.ResourceAllocationStatus = adapterState;
+            instanceReport.InstanceStatus = instanceStatus;
             instanceReport.InstanceRunState = solverState;
             instanceReport.ActivationState = instanceStatusCode;
             instanceReport.ResourceType = resourceType;
             instanceReport.statusMessage = statusMessage;
-            instanceReport.StatusIndicator = (instanceCondition);
-            return (instanceReport);
+            instanceReport.StatusIndicator = instanceCondition;
+            return instanceReport;
         }
         /// <summary>
         /// Builds a complete status message that holds exactly one resource report marking the
@@ -218,15 +218,15 @@ namespace Aspen.ixreRio.Message
             msg.Metadata = createMetadata(MessageType.STATUS.ToString(), "");
             StatusReport[] reports = new StatusReport[1];
             ResourceStatusReport stat = new ResourceStatusReport();
-            stat.ResourceAllocationStatus=(ResourceAllocationStatus.UNAVAILABLE);
-            stat.HealthCode = (HealthCode.UNAVAILABLE);
+            stat.ResourceAllocationStatus = ResourceAllocationStatus.UNAVAILABLE;
+            stat.HealthCode = HealthCode.UNAVAILABLE;
             // A fixed type string, because the type of an unknown resource cannot be looked up.
             stat.ResourceType = "UNKNOWN";
-            stat.statusMessage = ("No such resource (" + resourceID + ").");          
-            stat.reportType = (StatusReportType.RESOURCE);
+            stat.statusMessage = "No such resource (" + resourceID + ").";          
+            stat.reportType = StatusReportType.RESOURCE;
             reports[0] = stat;    
-            msg.StatusReport = (reports);
-            return (msg);
+            msg.StatusReport = reports;
+            return msg;
         }
         /// <summary>
         /// A null report list becomes an empty array, so receivers always get an array rather than
@@ -287,12 +287,12 @@ namespace Aspen.ixreRio.Message
         {
             FileStatusMessage msg = new FileStatusMessage();
             msg.Metadata = createMetadata(MessageType.FILE_STATUS.ToString(),identifier);
-            msg.FileName = (fileName);
-            msg.ProcessIndicator = (processIndicator);
-            msg.StatusMessage = (statusMessage);
-            msg.FileActionType = (type);
-            msg.FileOwner = (fileOwner);
-            msg.SharedUsers = (sharedUsers);
+            msg.FileName = fileName;
+            msg.ProcessIndicator = processIndicator;
+            msg.StatusMessage = statusMessage;
+            msg.FileActionType = type;
+            msg.FileOwner = fileOwner;
+            msg.SharedUsers = sharedUsers;
             return msg;
         }
 
@@ -337,7 +337,7 @@ namespace Aspen.ixreRio.Message
         {
             AvailableResourcesMessage msg = new AvailableResourcesMessage();
             msg.Metadata = createMetadata(MessageType.AVAILABLE_RESOURCES.ToString(), "");
-            msg.resource = (resources);
+            msg.resource = resources;
             return msg;
         }
 
@@ -345,8 +345,8 @@ namespace Aspen.ixreRio.Message
         {
             ResourceStatusBroadcastLocationMessage msg = new ResourceStatusBroadcastLocationMessage();            
             msg.Metadata = createMetadata(MessageType.RESOURCE_STATUS_BROADCAST_LOCATION.ToString(), "");
-            msg.exchange = (exchange);
-            msg.route = (route);
+            msg.exchange = exchange;
+            msg.route = route;
             return msg;
         }
 
@@ -385,8 +385,8 @@ namespace Aspen.ixreRio.Message
         {
             ResourceBindResponseMessage msg = new ResourceBindResponseMessage();
             msg.Metadata = createMetadata(MessageType.RESOURCE_BIND_RESPONSE.ToString(), resourceID);
-            msg.BindResponseCode = (responseCode);
-            msg.statusMessage = (status);
+            msg.BindResponseCode = responseCode;
+            msg.statusMessage = status;
             return msg;
         }
 
@@ -526,8 +526,8 @@ namespace Aspen.ixreRio.Message
         public AspenMessage createExtractFileMessage(string filenName, string bindTo,CommandType command = CommandType.Update, FileMetadata fileMetadata = null)
         {
             ExtractFileMessage extractFileMessage = new ExtractFileMessage();
-            extractFileMessage.FileName = (filenName);
-            extractFileMessage.Command = (command);
+            extractFileMessage.FileName = filenName;
+            extractFileMessage.Command = command;
             extractFileMessage.Metadata = createMetadata(MessageType.EXTRACT.ToString(), bindTo);
             extractFileMessage.FileMetadata = fileMetadata;
 
@@ -540,19 +540,19 @@ namespace Aspen.ixreRio.Message
         public FileMetadata createFileMetadata(string fileIdentifier, UserInformation owner, UserInformation[] sharedUsers, string[] acl, string[] nacl, byte[] fileContent = null)
         {
             FileMetadata fileMetadata = new FileMetadata();
-            fileMetadata.ACL = (acl);
+            fileMetadata.ACL = acl;
             fileMetadata.NACL = nacl;
             fileMetadata.SharedUsers = sharedUsers;
-            fileMetadata.SharedOwner = (owner);
-            fileMetadata.FileIdentifier = (fileIdentifier);
+            fileMetadata.SharedOwner = owner;
+            fileMetadata.FileIdentifier = fileIdentifier;
             fileMetadata.FileContent = fileContent;
             return fileMetadata;
         }
         public AspenMessage createExtractResultMessage(string uri, ContentType type, string bindTo)
         {
             ExtractResultMessage extractResultMessage = new ExtractResultMessage();
-            extractResultMessage.ContentType = (type);
-            extractResultMessage.Uri = (uri);
+            extractResultMessage.ContentType = type;
+            extractResultMessage.Uri = uri;
             extractResultMessage.Metadata = createMetadata(MessageType.EXTRACTRESULT.ToString(), bindTo);
             return extractResultMessage;
         }
@@ -652,7 +652,7 @@ namespace Aspen.ixreRio.Message
         {
             LookupMessage lookupMessage = new LookupMessage();
             lookupMessage.Metadata = createMetadata(MessageType.LOOKUP.ToString(), "");
-            lookupMessage.LookupType = (type);
+            lookupMessage.LookupType = type;
             lookupMessage.name = name;
 
             return lookupMessage;
@@ -663,7 +663,7 @@ namespace Aspen.ixreRio.Message
             LookupResultMessage lookupResultMessage = new LookupResultMessage();
             lookupResultMessage.Metadata = createMetadata(MessageType.LOOKUP_RESULT.ToString(), "");
             lookupResultMessage.LookupType = type;
-            lookupResultMessage.LookupResult = (result);
+            lookupResultMessage.LookupResult = result;
             return lookupResultMessage;
         }
 
@@ -671,10 +671,10 @@ namespace Aspen.ixreRio.Message
         {
             LookupResult res = new LookupResult();
             res.name = name;
-            res.ConnectionType = (connectionType);
-            res.serviceAddress = (serviceAddress);
-            res.exchange = (exchange);
-            res.route = (route);
+            res.ConnectionType = connectionType;
+            res.serviceAddress = serviceAddress;
+            res.exchange = exchange;
+            res.route = route;
             return res;
         }
 
@@ -956,7 +956,7 @@ namespace Aspen.ixreRio.Message
                         }
                     }
                 }
-                registration.otherConfigs = (list.ToArray());
+                registration.otherConfigs = list.ToArray();
             }
 
             if (userRoles != null)
@@ -969,7 +969,7 @@ namespace Aspen.ixreRio.Message
                     temp.value = entry.Value;
                     list.Add(temp);
                 }
-                registration.userRoles = (list.ToArray());
+                registration.userRoles = list.ToArray();
             }
 
             return registration;
@@ -1055,11 +1055,11 @@ namespace Aspen.ixreRio.Message
                         // throws FormatException.
                         metadata.messageTime = DateTime.Parse(node.SelectSingleNode("*[local-name()='messageTime']").InnerText);                        
 
-                        metadata.messageID = (node.SelectSingleNode("*[local-name()='messageID']").InnerText);
+                        metadata.messageID = node.SelectSingleNode("*[local-name()='messageID']").InnerText;
 
                         metadata.source = node.SelectSingleNode("*[local-name()='source']").InnerText;
 
-                        metadata.resourceID = (node.SelectSingleNode("*[local-name()='resourceID']").InnerText);
+                        metadata.resourceID = node.SelectSingleNode("*[local-name()='resourceID']").InnerText;
                        
                         returnMessage.Metadata = metadata;
 
