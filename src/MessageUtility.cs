@@ -941,19 +941,16 @@ namespace Aspen.ixreRio.Message
             if (optionalConfigurations != null)
             {
                 List<KeyAndValuePair> list = new List<KeyAndValuePair>();
-                KeyAndValuePair temp1;
+                foreach (KeyValuePair<string, string> entry in optionalConfigurations)
                 {
-                    foreach (KeyValuePair<string, string> entry in optionalConfigurations)
+                    // An ordinal, case-sensitive comparison. A key such as "StatusUrl" is not
+                    // filtered out and ends up in otherConfigs.
+                    if (!"statusURL".Equals(entry.Key))
                     {
-                        // An ordinal, case-sensitive comparison. A key such as "StatusUrl" is not
-                        // filtered out and ends up in otherConfigs.
-                        if (!"statusURL".Equals(entry.Key))
-                        {
-                            temp1 = new KeyAndValuePair();
-                            temp1.key = entry.Key;
-                            temp1.value = entry.Value;
-                            list.Add(temp1);
-                        }
+                        KeyAndValuePair temp = new KeyAndValuePair();
+                        temp.key = entry.Key;
+                        temp.value = entry.Value;
+                        list.Add(temp);
                     }
                 }
                 registration.otherConfigs = list.ToArray();
