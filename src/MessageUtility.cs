@@ -709,7 +709,7 @@ namespace Aspen.ixreRio.Message
         /// <summary>
         /// creater alert message.
         /// </summary>
-        /// <param name="AlertActionType">add, delete, or monitor(keep updated) the alert message.</param>
+        /// <param name="alertActionType">add, delete, or monitor(keep updated) the alert message.</param>
         /// <param name="alertType">Annunciator or Notification</param>
         /// <param name="username">recipient name</param>
         /// <param name="alertItems"></param>
